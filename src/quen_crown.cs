@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds addingSpeedValues to the player's speed once when activated, shows text, and destroys
+/// itself after 3 seconds.
+/// </summary>
+public class quen_crown : MonoBehaviour
+{
+    public HeroKnight playerSpeed;       
+    public GameObject playerObject;     
+    [SerializeField] public float addingSpeedValues = 20f;
+
+    private bool onetime = false;    
+    public GameObject playertext;
+
+    string text;
+
+    void Start() {
+        if (playerObject != null)
+        {
+            playerSpeed = playerObject.GetComponent<HeroKnight>();
+        }
+        text = addingSpeedValues.ToString();
+    }
+    private void OnEnable()
+    {
+        if (gameObject.activeSelf && !onetime)
+        {
+            if(!onetime){
+                playerSpeed.m_speed = playerSpeed.m_speed + addingSpeedValues;
+                onetime = true;
+            }
+            if(playertext != null){
+                // The displayed amount is fixed text and does not follow addingSpeedValues.
+                playertext.GetComponent<TextMesh>().text = "+3 Karakter hızı";
+                playertext.SetActive(true);
+            }
+            Invoke("DestroyObject", 3f);
+        }
+    }
+    public void DestroyObject()
+    {
+        if(playertext != null){
+            playertext.SetActive(false);
+        }
+        Destroy(gameObject);
+    }
+}
