@@ -182,9 +182,11 @@ public class GameTests
         Assert.Equal(90, health.CurrentHealth);
         Assert.Equal(90, slider.value);
         Hold(1, "o");
+        Hold(1, "o");
         Assert.Equal(100, slider.value);
         health.ChangeHealth(-100);
-        Assert.Contains("Death", animator.triggers);
+        health.ChangeHealth(-10);
+        Assert.Single(animator.triggers, "Death");
         Assert.True(Played("die"));
         Hold(45);
         Assert.True(knight.enabled);
@@ -199,6 +201,8 @@ public class GameTests
     {
         var boar = EnemyHealth("Boar");
         PutHero(boar.transform.position.x - 1);
+        boar.ChangeHealth(10);
+        Assert.False(Played("Boar hurt"));
         boar.ChangeHealth(-10);
         Assert.True(Played("Boar hurt"));
         var blood = Find("Blood(Clone)");
@@ -407,6 +411,9 @@ public class GameTests
         Assert.Equal(0f, music.backgroundMusic.volume);
         music.StopMusic();
         Assert.False(music.backgroundMusic.isPlaying);
+        music.backgroundMusic = null;
+        music.changeVolume(0.5f);
+        Assert.Contains("Background music AudioSource is not assigned.", console.ToString());
     }
 
     [Fact]
