@@ -183,7 +183,7 @@ public class GameTests
         Assert.Equal(90, slider.value);
         Hold(1, "o");
         Hold(1, "o");
-        Assert.Equal(100, slider.value);
+        Assert.Equal(100, health.CurrentHealth);
         health.ChangeHealth(-100);
         health.ChangeHealth(-10);
         Assert.Single(animator.triggers, "Death");
