@@ -182,6 +182,7 @@ public class GameTests
         Assert.Equal(90, health.CurrentHealth);
         Assert.Equal(90, slider.value);
         Hold(1, "o");
+        Hold(1);
         Hold(1, "o");
         Assert.Equal(100, health.CurrentHealth);
         health.ChangeHealth(-100);
