@@ -200,6 +200,7 @@ public static class Scenes
         var crownScript = crown.AddComponent<quen_crown>();
         crownScript.playerObject = hero;
         crownScript.playerSpeed = knight;
+        crownScript.addingSpeedValues = 3;
         crownScript.playertext = TextObject("CrownText", 130, 2);
         crown.SetActive(false);
         queenAi.crown = crown;

@@ -317,7 +317,7 @@ public class GameTests
         queen.GetComponent<EnemyHealthSystem>().ChangeHealth(-100);
         Assert.False(queen.activeSelf);
         var crown = Find("Crown");
-        Assert.Equal(24, knight.m_speed);
+        Assert.Equal(7, knight.m_speed);
         Assert.Equal("+3 Karakter hızı", Find("CrownText").GetComponent<TextMesh>().text);
         Hold(140);
         Assert.False(crown == null);
