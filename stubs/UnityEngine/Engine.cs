@@ -136,8 +136,10 @@ namespace UnityEngine
             foreach (var coroutine in coroutines.Where(c => c.owner == owner)) coroutine.stopped = true;
         }
 
-        static List<MonoBehaviour> Behaviours() => objects.ToList().Where(o => o.inScene && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>The scene's active objects, outside prefabs.</summary>
+        internal static IEnumerable<GameObject> Live() => objects.ToList().Where(o => o.inScene && o.activeInHierarchy);
+
+        static List<MonoBehaviour> Behaviours() => Live().SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         static void Broadcast(string method)
         {

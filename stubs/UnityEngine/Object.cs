@@ -112,11 +112,9 @@ namespace UnityEngine
                 Engine.Call(behaviour, methodName);
         }
 
-        static IEnumerable<GameObject> Live() => Engine.objects.ToList().Where(o => o.inScene && o.activeInHierarchy);
-
-        public static GameObject Find(string name) => Live().FirstOrDefault(o => o.name == name);
-        public static GameObject FindGameObjectWithTag(string tag) => Live().FirstOrDefault(o => o.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Live().Where(o => o.tag == tag).ToArray();
+        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(o => o.name == name);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.Live().FirstOrDefault(o => o.tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(o => o.tag == tag).ToArray();
     }
 
     public class Component : Object

@@ -73,14 +73,13 @@ namespace UnityEngine
         const float Gravity = 9.81f, Contact = 0.01f;
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() => Engine.objects.Where(o => o.inScene && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+        static List<Collider2D> Colliders() => Engine.Live().SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
         /// <summary>Moves the bodies, pushes them out of solid colliders, then sends enter and exit messages.</summary>
         internal static void Step()
         {
             var colliders = Colliders();
-            foreach (var body in Engine.objects.Where(o => o.inScene && o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
+            foreach (var body in Engine.Live().Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
             {
                 body.linearVelocity.y -= Gravity * body.gravityScale * Time.deltaTime;
                 body.transform.position += (Vector3)(body.linearVelocity * Time.deltaTime);

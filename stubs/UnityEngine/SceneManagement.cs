@@ -39,7 +39,7 @@ namespace UnityEngine.SceneManagement
             activeIndex = index;
             builders[index]();
             Engine.loading = false;
-            foreach (var o in Engine.objects.ToList().Where(o => o.inScene && o.activeInHierarchy))
+            foreach (var o in Engine.Live())
                 foreach (var behaviour in o.components.OfType<MonoBehaviour>().ToList())
                     Engine.Wake(behaviour);
         }
