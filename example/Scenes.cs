@@ -106,7 +106,6 @@ public static class Scenes
         var ring = Make("BoarRing", -3, 1.5f);
         var boarRing = ring.AddComponent<boar_ring>();
         boarRing.playerObject = hero;
-        boarRing.playerDamage = knight;
         boarRing.playertext = TextObject("RewardText", -3, 2.5f);
         ring.SetActive(false);
         chestScript.reward = ring;
@@ -199,7 +198,6 @@ public static class Scenes
         var crown = Make("Crown", 130, 1);
         var crownScript = crown.AddComponent<quen_crown>();
         crownScript.playerObject = hero;
-        crownScript.playerSpeed = knight;
         crownScript.addingSpeedValues = 3;
         crownScript.playertext = TextObject("CrownText", 130, 2);
         crown.SetActive(false);

@@ -53,8 +53,9 @@ public class BeeEnemy : MonoBehaviour
         // Update reads queenBee and playerHealth every frame. playerHealth is only set when
         // playerObject was assigned in Start.
         bool isQueenBeeActive = queenBee.activeSelf;
-        // A player at exactly 0 health sends every bee idle and stops all chasing and attacking.
-        if (playerHealth.CurrentHealth == 0)
+        // No player health, or a player at exactly 0 health, sends every bee idle and stops all
+        // chasing and attacking.
+        if (playerHealth == null || playerHealth.CurrentHealth == 0)
         {
             ChangeState(State.Idle);
             return;
@@ -168,6 +169,16 @@ public class BeeEnemy : MonoBehaviour
         }
 
         isAttacking = false;
+    }
+
+    /// <summary>
+    /// Deactivation stops AttackPlayer mid-loop, so a bee back from the pool starts idle and can
+    /// attack again.
+    /// </summary>
+    private void OnDisable()
+    {
+        isAttacking = false;
+        ChangeState(State.Idle);
     }
 
     private void Flip()

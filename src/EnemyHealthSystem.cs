@@ -100,10 +100,8 @@ public class EnemyHealthSystem : MonoBehaviour
                 
                     Instantiate(bloodEffect, spawnPosition, Quaternion.identity);
                 }
-
-                // Listeners are only told of the change when bloodEffect is assigned.
-                OnHealthChanged?.Invoke(this, previousHealth, currentHealth);
             }
+            OnHealthChanged?.Invoke(this, previousHealth, currentHealth);
             if (currentHealth <= 0 && !isDead)
             {
 

@@ -46,6 +46,7 @@ public class HeroKnight : MonoBehaviour
     public int m_facingDirection = 1;
     private int m_currentAttack = 0;
     private float m_timeSinceAttack = 0.0f;
+    private float m_timeSinceWallJump = 1.0f;
     private float m_delayToIdle = 0.0f;
     /// <summary>
     /// A roll lasts 8/14 ≈ 0.571 s. After that, Update ends it and restores the full-height
@@ -88,6 +89,7 @@ public class HeroKnight : MonoBehaviour
         }
 
         m_timeSinceAttack += Time.deltaTime;
+        m_timeSinceWallJump += Time.deltaTime;
 
         if (m_rolling)
             m_rollCurrentTime += Time.deltaTime;
@@ -136,9 +138,9 @@ public class HeroKnight : MonoBehaviour
             attackCollider.localScale = new Vector3(-1, 1, 1);
         }
 
-        // During a roll the horizontal velocity is not overwritten, so the roll push set below
-        // carries the knight.
-        if (!m_rolling)
+        // During a roll, and for 0.2 s after a wall jump, the horizontal velocity is not
+        // overwritten, so the push set below carries the knight.
+        if (!m_rolling && m_timeSinceWallJump > 0.2f)
         {
             m_body2d.linearVelocity = new Vector2(inputX * m_speed, m_body2d.linearVelocity.y);
         }
@@ -367,6 +369,7 @@ public class HeroKnight : MonoBehaviour
             m_body2d.linearVelocity = Vector2.zero;
 
             m_body2d.AddForce(jumpDirection, ForceMode2D.Impulse);
+            m_timeSinceWallJump = 0.0f;
 
             m_isWallSliding = false;
             m_animator.SetBool("WallSlide", m_isWallSliding);

@@ -75,8 +75,8 @@ public class QuenBee : MonoBehaviour
     private void Update()
     {
         bool isPlayerNormal = false;
-        // Needs playerObject to have a HealthSystem; no null check here.
-        if (playerHealth.CurrentHealth > 0)
+        // Without the player's HealthSystem the boss stays idle.
+        if (playerHealth != null && playerHealth.CurrentHealth > 0)
         {
             isPlayerNormal = true;
         }
@@ -95,7 +95,7 @@ public class QuenBee : MonoBehaviour
                     break;
 
                 case State.Follow:
-                    if (distanceToPlayer > attackRange)
+                    if (distanceToPlayer > attackRange && !isAttacking)
                     {
                         FollowPlayer(distanceToPlayer);
                     }

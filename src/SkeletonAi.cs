@@ -140,7 +140,7 @@ public class SkeletonAi : MonoBehaviour
                         ChangeState(State.Fallow);
                         return;
                     }
-                    else if (!isAttacking)
+                    else if (!isAttacking && currentState != State.Dead)
                     {
                         // The int overload excludes the upper bound, so attackType is 0 or 1.
                         int attackType = Random.Range(0,2);
@@ -158,11 +158,11 @@ public class SkeletonAi : MonoBehaviour
 
     /// <summary>
     /// Animator bools change only on a real transition, so calling this every frame with the same
-    /// state does nothing.
+    /// state does nothing. Dead is final.
     /// </summary>
     void ChangeState(State newState)
     {
-        if (currentState != newState)
+        if (currentState != newState && currentState != State.Dead)
         {
             currentState = newState;
 

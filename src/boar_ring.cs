@@ -14,7 +14,7 @@ public class boar_ring : MonoBehaviour
 
     string text;
 
-    void Start() {
+    void Awake() {
         if (playerObject != null)
         {
             playerDamage = playerObject.GetComponent<HeroKnight>();
@@ -34,8 +34,7 @@ public class boar_ring : MonoBehaviour
                 onetime = true;
             }
             if(playertext != null){
-                // The displayed amount is fixed text and does not follow addingDamageValues.
-                playertext.GetComponent<TextMesh>().text = "+5 Saldırı hasarı";
+                playertext.GetComponent<TextMesh>().text = "+" + text + " Saldırı hasarı";
                 playertext.SetActive(true);
             }
             Invoke("DestroyObject", 2f);

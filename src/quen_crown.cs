@@ -15,7 +15,7 @@ public class quen_crown : MonoBehaviour
 
     string text;
 
-    void Start() {
+    void Awake() {
         if (playerObject != null)
         {
             playerSpeed = playerObject.GetComponent<HeroKnight>();
@@ -31,8 +31,7 @@ public class quen_crown : MonoBehaviour
                 onetime = true;
             }
             if(playertext != null){
-                // The displayed amount is fixed text and does not follow addingSpeedValues.
-                playertext.GetComponent<TextMesh>().text = "+3 Karakter hızı";
+                playertext.GetComponent<TextMesh>().text = "+" + text + " Karakter hızı";
                 playertext.SetActive(true);
             }
             Invoke("DestroyObject", 3f);

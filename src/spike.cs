@@ -37,6 +37,7 @@ public class spike : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
+            if (other != playerObject.GetComponent<Collider2D>()) return;
             playerInTrigger = false;
 
             if (damageCoroutine != null)

@@ -157,6 +157,10 @@ public class GameTests
         Hold(1, "right", "space");
         Assert.Equal(new Vector2(-15, 8), body.linearVelocity);
         Assert.Equal(1, knight.m_facingDirection);
+        Hold(5, "right");
+        Assert.Equal(-15f, body.linearVelocity.x);
+        Hold(10, "right");
+        Assert.Equal(knight.m_speed, body.linearVelocity.x);
     }
 
     [Fact]
@@ -213,6 +217,11 @@ public class GameTests
         Assert.InRange(Array.IndexOf(sprites, blood.GetComponent<SpriteRenderer>().sprite), 4, 7);
         Hold(5);
         Assert.True(blood == null);
+        int told = 0;
+        boar.OnHealthChanged += (source, before, after) => told++;
+        boar.bloodEffect = null;
+        boar.ChangeHealth(-10);
+        Assert.Equal(1, told);
         boar.ChangeHealth(-100);
         Assert.True(Played("Boar dead"));
         Assert.NotNull(Find("BloodPool(Clone)"));
@@ -276,6 +285,21 @@ public class GameTests
         Hold(60);
         Assert.True(point == null);
         Assert.Equal(85, health.CurrentHealth);
+
+        // Killed while patrolling with the hero beside it, or once it has closed in to attack.
+        foreach (int framesBefore in new[] { 0, 2 })
+        {
+            Load();
+            skeleton = EnemyHealth("Skeleton");
+            PutHero(skeleton.transform.position.x - 0.8f);
+            Hold(framesBefore);
+            skeleton.ChangeHealth(-100);
+            Hold(1);
+            float diedAt = skeleton.transform.position.x;
+            Hold(4);
+            Assert.Equal(diedAt, skeleton.transform.position.x);
+            Assert.Equal(100, health.CurrentHealth);
+        }
     }
 
     [Fact]
@@ -299,6 +323,21 @@ public class GameTests
         Assert.False(queen.activeSelf);
         Hold(150);
         Assert.True(queen.activeSelf);
+
+        // A bee killed mid-attack stings again once the pool hands it out; one with no player idles.
+        Load();
+        stings = HitTimes();
+        var bee = Find("Bee(Clone)");
+        bee.transform.position = hero.transform.position;
+        Hold(3);
+        bee.GetComponent<EnemyHealthSystem>().ChangeHealth(-100);
+        Assert.Same(bee, BeePool.Instance.GetBee());
+        bee.transform.position = hero.transform.position;
+        Hold(3);
+        Assert.Equal(2, stings.Count);
+        GameObject.Instantiate(bee).GetComponent<BeeEnemy>().playerObject = null;
+        Hold(1);
+        Assert.DoesNotContain("NullReferenceException", console.ToString());
     }
 
     [Fact]
@@ -309,7 +348,11 @@ public class GameTests
         health.OnHealthChanged += (source, before, after) => dives += before - after == 15 ? 1 : 0;
         PutHero(129);
         queen.SetActive(true);
-        Hold(100);
+        Hold(90);
+        var retreatFrom = queen.transform.position;
+        Hold(5); // retreating at retreatSpeed, 5 units a second
+        Assert.Equal(0.5f, Vector2.Distance(retreatFrom, queen.transform.position), 3);
+        Hold(5);
         Assert.Equal(1, dives);
         Hold(40);
         Assert.Equal(1, dives);
@@ -332,6 +375,7 @@ public class GameTests
         PutHero(-7);
         Hold(1);
         Assert.Equal(98, health.CurrentHealth);
+        PutHero(-7.3f); // the left wall sensors leave the spike, the body stays on it
         Hold(95);
         Assert.Equal(98, health.CurrentHealth);
         Hold(10);
