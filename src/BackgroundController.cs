@@ -15,20 +15,21 @@ public class BackgroundController : MonoBehaviour
     }
     void FixedUpdate()
     {
-        // Here temp is the followed share and dist the unfollowed share, the reverse of
-        // ParallaxController. An effect of 1 locks the layer to the camera.
-        float temp = (cam.transform.position.x * parallaxEffect);
-        float dist = (cam.transform.position.x * (1 - parallaxEffect));
+        // layerOffset is the share of the camera's x that the layer follows, and cameraRelativeX
+        // the share it doesn't, as in ParallaxController. An effect of 1 locks the layer to the
+        // camera.
+        float layerOffset = (cam.transform.position.x * parallaxEffect);
+        float cameraRelativeX = (cam.transform.position.x * (1 - parallaxEffect));
 
-        transform.position = new Vector3(backgroundStartX + temp, transform.position.y, transform.position.z);
+        transform.position = new Vector3(backgroundStartX + layerOffset, transform.position.y, transform.position.z);
 
         // When the unfollowed share passes one sprite width, the start moves by a width so the
         // tile wraps.
-        if (dist > backgroundStartX + backgroundLength)
+        if (cameraRelativeX > backgroundStartX + backgroundLength)
         {
             backgroundStartX += backgroundLength;
         }
-        else if (dist < backgroundStartX - backgroundLength)
+        else if (cameraRelativeX < backgroundStartX - backgroundLength)
         {
             backgroundStartX -= backgroundLength;
         }
