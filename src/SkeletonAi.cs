@@ -76,22 +76,22 @@ public class SkeletonAi : MonoBehaviour
         if (playerHealth != null && playerHealth.CurrentHealth > 0)
         {
             float distance = Vector2.Distance(transform.position, player.position);
-            float distancePointB = Vector2.Distance(transform.position, targetPoint);
+            float distanceToTarget = Vector2.Distance(transform.position, targetPoint);
             // A vertical gap under 5 units counts as the same level, so a player far above or
             // below is not chased.
-            bool distanceOfRange = Mathf.Abs(transform.position.y-player.position.y) < 5;
+            bool isPlayerAtSameLevel = Mathf.Abs(transform.position.y-player.position.y) < 5;
             switch (currentState)
             {
                 case State.Idle:
                     IfDead();
-                    // distancePointB is measured to the current patrol target, so with both points
-                    // set the skeleton walks whenever that target is within 45 units.
-                    if (pointA != null && pointB != null && distancePointB < 45f)
+                    // With both points set, the skeleton walks whenever its current patrol target
+                    // is within 45 units.
+                    if (pointA != null && pointB != null && distanceToTarget < 45f)
                     {
                         ChangeState(State.Walk);
                         return;
                     }
-                    else if (distance < 10f && distanceOfRange)
+                    else if (distance < 10f && isPlayerAtSameLevel)
                     {
                         ChangeState(State.Fallow);
                         return;
@@ -100,11 +100,11 @@ public class SkeletonAi : MonoBehaviour
 
                 case State.Walk:
                     IfDead();
-                    if (distancePointB < 45)
+                    if (distanceToTarget < 45)
                     {
                         Patrol();
                     }
-                    if(distance < 10f && distanceOfRange)
+                    if(distance < 10f && isPlayerAtSameLevel)
                     {
                         ChangeState(State.Fallow);
                         return;
@@ -117,7 +117,7 @@ public class SkeletonAi : MonoBehaviour
                     moveSpeed = 4;
                     // Stops closing in within 0.5 units, or when the player leaves the vertical
                     // band.
-                    if (distance > 0.5f &&  distanceOfRange ){
+                    if (distance > 0.5f &&  isPlayerAtSameLevel ){
                         FollowPlayer(distance);
                     }
                     if (distance > 10f)

@@ -81,7 +81,7 @@ public class boarAi : MonoBehaviour
             currentHealth = enemyHealth.CurrentHealth;
             float distanceToPlayer = Vector2.Distance(transform.position, player.position);
             // Oyuncunun y konumu ile boar'un arasındaki mesafe 5'ten küçük olmalı
-            bool isPlayerDifferentY = Mathf.Abs(transform.position.y - player.position.y) < 5f;
+            bool isPlayerAtSameLevel = Mathf.Abs(transform.position.y - player.position.y) < 5f;
 
             switch (currentState)
             {
@@ -104,7 +104,7 @@ public class boarAi : MonoBehaviour
                         Patrol(); 
                     }
                     // Eğer oyuncu 10 birimden yakınsa ve y ekseninde 5 birimden az farktaysa saldırıya geçiyor
-                    if (distanceToPlayer < 10f && isPlayerDifferentY)
+                    if (distanceToPlayer < 10f && isPlayerAtSameLevel)
                     {
                         ChangeState(State.Run); 
                     }
@@ -132,7 +132,7 @@ public class boarAi : MonoBehaviour
                 
                     // Chasing stops within 0.5 units so the boar does not jitter on top of the
                     // player.
-                    if (distanceToPlayer > 0.5f && isPlayerDifferentY)        //Y eksenine göre karakterin takip edilmesi
+                    if (distanceToPlayer > 0.5f && isPlayerAtSameLevel)        //Y eksenine göre karakterin takip edilmesi
                     {
                         FollowPlayer(distanceToPlayer); 
                     }
