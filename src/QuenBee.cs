@@ -74,14 +74,14 @@ public class QuenBee : MonoBehaviour
     }
     private void Update()
     {
-        bool isPlayerNormal = false;
+        bool isPlayerAlive = false;
         // Without the player's HealthSystem the boss stays idle.
         if (playerHealth != null && playerHealth.CurrentHealth > 0)
         {
-            isPlayerNormal = true;
+            isPlayerAlive = true;
         }
 
-        if (isPlayerNormal)
+        if (isPlayerAlive)
         {
             distanceToPlayer = Vector2.Distance(transform.position, player.position); // Karakterle arasındaki mesafe
             
