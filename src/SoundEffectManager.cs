@@ -38,18 +38,18 @@ public class SoundEffectManager : MonoBehaviour
 
     }
 
-    public void PlayRandomSoundEffect(AudioClip[] clip, Transform transform, float volume)
+    public void PlayRandomSoundEffect(AudioClip[] clips, Transform transform, float volume)
     {
-        int random = Random.Range(0, clip.Length);
+        int randomIndex = Random.Range(0, clips.Length);
         AudioSource audioSource = Instantiate(soundFXObject, transform.position, Quaternion.identity);
 
-        audioSource.clip = clip[random];
+        audioSource.clip = clips[randomIndex];
 
         audioSource.volume = volume;
 
         audioSource.Play();
 
-        float clipLength = clip[random].length;
+        float clipLength = clips[randomIndex].length;
 
         Destroy(audioSource.gameObject, clipLength);
 
