@@ -287,7 +287,7 @@ public class HeroKnight : MonoBehaviour
 
         if (m_slideDust != null)
         {
-            GameObject dust = Instantiate(m_slideDust, spawnPosition, gameObject.transform.localRotation) as GameObject;
+            GameObject dust = Instantiate(m_slideDust, spawnPosition, gameObject.transform.localRotation);
             dust.transform.localScale = new Vector3(m_facingDirection, 1, 1);
         }
     }
@@ -313,7 +313,7 @@ public class HeroKnight : MonoBehaviour
     {
         // Only colliders on enemyLayer that are tagged Enemy and carry an EnemyHealthSystem take
         // damage.
-        Collider2D[] hitEnemies = Physics2D.OverlapCircleAll(attackCollider.position, attackRange, (int)enemyLayer);
+        Collider2D[] hitEnemies = Physics2D.OverlapCircleAll(attackCollider.position, attackRange, enemyLayer);
 
         foreach (Collider2D enemy in hitEnemies)
         {
@@ -383,14 +383,14 @@ public class HeroKnight : MonoBehaviour
     void ColliderShorter()
     {
         // Collider2D'nin boyutu ve offset'ini al
-        characterCollider.size = new Vector2(characterCollider.size.x, (float)0.6314416);
-        characterCollider.offset = new Vector2(characterCollider.offset.x, (float)0.3780873);
+        characterCollider.size = new Vector2(characterCollider.size.x, 0.6314416f);
+        characterCollider.offset = new Vector2(characterCollider.offset.x, 0.3780873f);
     }
 
     void ColliderNormal()
     {
         // Collider2D'nin boyutu ve offset'ini al
-        characterCollider.size = new Vector2(characterCollider.size.x, (float) 1.262634);
-        characterCollider.offset = new Vector2(characterCollider.offset.x, (float) 0.6936833);
+        characterCollider.size = new Vector2(characterCollider.size.x, 1.262634f);
+        characterCollider.offset = new Vector2(characterCollider.offset.x, 0.6936833f);
     }
 }
